@@ -63,8 +63,7 @@ public class CarScript : MonoBehaviour
         }
 
 
-       // Touch buttons run after keyboard input, so with both buttons released they clear any arm
-       // pose the keyboard set this frame.
+       // Touch buttons run after keyboard input; while neither is held the keyboard's pose stands.
        if (Globals.TurnLeftArm == 1 && Globals.TurnRightArm == 0)
         {
             anim.SetBool("Left", true);
@@ -74,11 +73,6 @@ public class CarScript : MonoBehaviour
         {
             anim.SetBool("Right", true);
             anim.SetBool("Left", false);
-        }
-        if (Globals.TurnRightArm == 0 && Globals.TurnLeftArm == 0)
-        {
-            anim.SetBool("Left", false);
-            anim.SetBool("Right", false);
         }
     }
 

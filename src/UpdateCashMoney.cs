@@ -7,7 +7,6 @@ public class UpdateCashMoney : MonoBehaviour
 
     void Update()
     {
-        // Reads the "Cash" key, not the "Coins" key that the run and the shop write.
-        CashMoney.text = "= $"+PlayerPrefs.GetInt("Cash").ToString();
+        CashMoney.text = "= $"+PlayerPrefs.GetInt("Coins").ToString();
     }
 }
