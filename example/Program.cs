@@ -18,24 +18,31 @@ static class Program
             var words = line.Trim().Split(' ', 2);
             string command = words[0], arg = words.Length > 1 ? words[1].Trim() : "";
             Console.WriteLine("> " + line.Trim());
-            if (command == "wait")
-                Host.Run(Number(arg));
-            else
+            switch (command)
             {
-                if (command == "click" && !Host.Click(arg))
-                    Console.WriteLine(arg + " is hidden or locked: nothing happens");
-                else if ((command == "hold" || command == "let") && !Scenes.Hold(arg, command == "hold"))
-                    Console.WriteLine(arg + " is hidden: nothing happens");
-                else if (command == "steer")
+                case "wait":
+                    Host.Run(Number(arg));
+                    break;
+                case "click":
+                    if (!Host.Click(arg)) Console.WriteLine(arg + " is hidden or locked: nothing happens");
+                    Host.Frame();
+                    break;
+                case "hold":
+                case "let":
+                    if (!Scenes.Hold(arg, command == "hold")) Console.WriteLine(arg + " is hidden: nothing happens");
+                    Host.Frame();
+                    break;
+                case "steer":
                     Host.SetAxis("Horizontal", Math.Clamp(Number(arg), -1f, 1f));
-                else if (command == "key" && Enum.TryParse(arg, out KeyCode key))
+                    Host.Frame();
+                    break;
+                case "key" when Enum.TryParse(arg, out KeyCode key):
                     Host.Press(key);
-                else if (!new[] { "click", "hold", "let" }.Contains(command))
-                {
+                    Host.Frame();
+                    break;
+                default:
                     Console.WriteLine("commands: click NAME, hold NAME, let NAME, steer N, key Escape, wait S");
                     continue;
-                }
-                Host.Frame();
             }
             Show();
         }

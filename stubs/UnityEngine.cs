@@ -119,7 +119,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.x * f, a.y * f, a.z * f);
-        public static Vector3 operator *(float f, Vector3 a) => a * f;
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     }
 
@@ -351,19 +350,22 @@ namespace UnityEngine
             Input.down.Clear();
         }
 
-        internal static IEnumerable<Collider> Colliders() =>
+        internal static List<Collider> Colliders() =>
             Live.SelectMany(g => g.components.OfType<Collider>()).ToList();
 
         static void Contacts()
         {
-            var all = Colliders().ToList();
+            var all = Colliders();
             var moving = all.Where(c => c.GetComponent<Rigidbody>()).ToList();
             var seen = new HashSet<(Collider, Collider)>();
-            foreach (var a in moving)
+            for (int i = 0; i < moving.Count; i++)
+            {
+                var a = moving[i];
                 foreach (var b in all)
                 {
-                    // Only pairs with a body touch; a pair of two bodies is taken once.
-                    if (b == a || moving.Contains(b) && all.IndexOf(b) < all.IndexOf(a)) continue;
+                    // Only pairs with a body touch; a pair of two bodies is taken once, from the first.
+                    int k = moving.IndexOf(b);
+                    if (k >= 0 && k <= i) continue;
                     if (!a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy || !a.Touches(b.transform.position, b.radius)) continue;
                     seen.Add((a, b));
                     if (touching.Contains((a, b))) continue;
@@ -378,6 +380,7 @@ namespace UnityEngine
                         SendAll(b.gameObject, "OnCollisionEnter", new Collision(a.gameObject));
                     }
                 }
+            }
             touching = seen;
         }
 
