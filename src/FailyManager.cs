@@ -37,7 +37,7 @@ public class FailyManager : MonoBehaviour
     void Start()
     {
         // The run plays 30% faster than real time; a crash drops it to 0.8 and unpausing sets it
-        // back to 1.
+        // back to 1.3.
         Time.timeScale = 1.3f;
         StartCoroutine(ShowButtons());
         coins = PlayerPrefs.GetInt("Coins");
@@ -144,7 +144,7 @@ public class FailyManager : MonoBehaviour
 
     public void UnPauseButton()
     {
-        Time.timeScale = 1f;
+        Time.timeScale = 1.3f;
         AudioListener.volume = 1f;
     }
 

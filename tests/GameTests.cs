@@ -143,7 +143,7 @@ public class GameTests
         Frames();
         Assert.Equal(at, Obj("Car").transform.position);
         Host.Click("Resume");
-        Assert.Equal(2f, Time.timeScale + AudioListener.volume);
+        Assert.Equal((1.3f, 1f), (Time.timeScale, AudioListener.volume));
     }
 
     [Fact]
