@@ -103,7 +103,7 @@ public class CarScript : MonoBehaviour
     {
         if (col.gameObject.CompareTag("Coin"))
         {
-            GameObject g = Instantiate(coinParticlePrefab, col.transform.position, col.transform.rotation) as GameObject;
+            Instantiate(coinParticlePrefab, col.transform.position, col.transform.rotation);
             Destroy(col.gameObject);
             // The destroyed coin's transform is still read here; Destroy takes effect at the end
             // of the frame.

@@ -16,7 +16,7 @@ public class CheckForCones : MonoBehaviour
         {
             Once = 1;
             Globals.GameOver = 1;
-            GameObject g = Instantiate(Hippy, gameObject.transform.position, transform.rotation) as GameObject;
+            Instantiate(Hippy, gameObject.transform.position, transform.rotation);
 
 
         }

@@ -15,7 +15,7 @@ void Update ()
 		Once = 1;
 		// Random.Range with ints excludes the max, so NoOfSections must not exceed
 		// Sections.Length.
-		NewSectionPart = Instantiate(Sections[Random.Range (0, NoOfSections)], gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+		NewSectionPart = Instantiate(Sections[Random.Range (0, NoOfSections)], gameObject.transform.position, gameObject.transform.rotation);
 		// Moves the spawner one section further along the fixed offset (-94.8 y, -748 z), so each
 		// new section joins the previous one. x is reset to 0.
 		float yPos = (transform.position.y - 94.8f);
