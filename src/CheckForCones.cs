@@ -9,10 +9,10 @@ public class CheckForCones : MonoBehaviour
     public GameObject Hippy;
     int Once;
 
-    void OnCollisionEnter(Collision Car)
+    void OnCollisionEnter(Collision col)
     {
-        Debug.Log(Car.gameObject.tag);
-        if (Car.gameObject.CompareTag("Tree") && Once == 0)
+        Debug.Log(col.gameObject.tag);
+        if (col.gameObject.CompareTag("Tree") && Once == 0)
         {
             Once = 1;
             Globals.GameOver = 1;
