@@ -1,4 +1,4 @@
-// Plays the game's jobs through the scenes that the start builds, on the engine stand-in's frames.
+// Plays the game through the scenes that the start builds, on the engine stand-in's frames.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -39,7 +39,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J1_MenuShowsBestResetsTheRunAndPlays()
+    public void MenuShowsBestResetsTheRunAndPlays()
     {
         Globals.SpawnNew = Globals.GameOver = Globals.Score = 1;
         Load(0, ("BestScore", 7));
@@ -51,7 +51,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_RunScoresEachWhole25UnitsAndShowsSavedCoins()
+    public void RunScoresEachWhole25UnitsAndShowsSavedCoins()
     {
         Load(1, ("Coins", 12));
         Assert.Equal(1.3f, Time.timeScale);
@@ -64,7 +64,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_CoinPickupLeavesAParticleAndCounts()
+    public void CoinPickupLeavesAParticleAndCounts()
     {
         Load(1, ("Coins", 3));
         var coin = Obj("Coin");
@@ -80,7 +80,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_TreeCrashLaunchesTheDummyThenGameOverThenMenu()
+    public void TreeCrashLaunchesTheDummyThenGameOverThenMenu()
     {
         Load(1, ("BestScore", 1), ("Coins", 10));
         Frames(60);
@@ -112,7 +112,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_ArmsFollowKeyboardAndTouchButtons()
+    public void ArmsFollowKeyboardAndTouchButtons()
     {
         Load(1);
         var arms = Obj("HippyDriver").GetComponent<Animator>();
@@ -131,7 +131,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_PausePanelAppearsAt5_3sAndPauseStopsTimeAndSound()
+    public void PausePanelAppearsAt5_3sAndPauseStopsTimeAndSound()
     {
         Load(1);
         Host.Run(4f);
@@ -147,7 +147,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_CameraButtonsSwitchViews()
+    public void CameraButtonsSwitchViews()
     {
         Load(1);
         Assert.False(Shown("InsideCam"));
@@ -162,7 +162,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_ShopFromThePausedRunRestoresTimeAndSound()
+    public void ShopFromThePausedRunRestoresTimeAndSound()
     {
         Load(1);
         Host.Run(4.2f);
@@ -174,7 +174,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_SpawnCheckerAddsTheNextSectionAndMovesTheSpawner()
+    public void SpawnCheckerAddsTheNextSectionAndMovesTheSpawner()
     {
         Load(1);
         Host.Run(5f);
@@ -184,7 +184,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_CarStartsTheTrainAcrossTheTrack()
+    public void CarStartsTheTrainAcrossTheTrack()
     {
         Load(1);
         var train = Obj("Train").transform;
@@ -198,7 +198,7 @@ public class GameTests
     [Theory]
     [InlineData("Car")]
     [InlineData("Char")]
-    public void J11_J12_ShopLocksBuysOnceAndSelects(string kind)
+    public void ShopLocksBuysOnceAndSelects(string kind)
     {
         Load(2, ("Coins", 350));
         Assert.Equal("350", Text(kind + "Coins"));
@@ -223,7 +223,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_CoinStoreShowsPricesAndAnswersUnpaid()
+    public void CoinStoreShowsPricesAndAnswersUnpaid()
     {
         Load(2, ("Coins", 5));
         Frames();
@@ -248,7 +248,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_FreeCoinsPanelOpensAndCloses()
+    public void FreeCoinsPanelOpensAndCloses()
     {
         Load(2);
         Host.Click("OpenFreeCoins");
@@ -258,14 +258,14 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_CashShowsTheCoinBalance()
+    public void CashShowsTheCoinBalance()
     {
         Load(2, ("Coins", 42));
         Assert.Equal("= $42", Text("CashMoney"));
     }
 
     [Fact]
-    public void J16_EscapeResetsTheRaceAndReloadsTheRun()
+    public void EscapeResetsTheRaceAndReloadsTheRun()
     {
         Load(1);
         Globals.NextMarker = Globals.Lap = Globals.WrongWay = 4;
@@ -280,7 +280,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J17_TreeHitSpawnsTheHippyAtTheCarOnce()
+    public void TreeHitSpawnsTheHippyAtTheCarOnce()
     {
         Load(1);
         Crash();
